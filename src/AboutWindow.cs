@@ -16,10 +16,10 @@ namespace TelroVel.Photoshop.UI
         public AboutWindow(Plugin plugin)
         {
             this.InitializeComponent();
+            this.plugin = plugin;
             // XAML bindings resolve against this window, whose properties ask the plugin again on
             // every read.
             this.DataContext = this;
-            this.plugin = plugin;
         }
 
         public string LicenseeName

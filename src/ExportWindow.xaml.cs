@@ -99,6 +99,7 @@ namespace TelroVel.Photoshop.UI
                 // Splits the chosen path back into the separate name and folder boxes.
                 this.FileTextBox.Text = Path.GetFileName(filename);
                 this.FolderTextBox.Text = Path.GetDirectoryName(filename);
+                this.FolderTextBox.GetBindingExpression(TextBox.TextProperty).UpdateSource();
             }
         }
 
