@@ -23,13 +23,14 @@ namespace TelroVel.Photoshop.UI
 
         private void PopulateViewer()
         {
-            Stream eula = Assembly.GetCallingAssembly().GetManifestResourceStream("TelroVel.Photoshop.UI.Resources.LicenseInfo.rtf");
-
-            // With no embedded resource, the viewer stays empty instead of throwing.
-            if (eula != null)
+            using (Stream eula = Assembly.GetCallingAssembly().GetManifestResourceStream("TelroVel.Photoshop.UI.Resources.LicenseInfo.rtf"))
             {
-                var range = new TextRange(this.license.ContentStart, this.license.ContentEnd);
-                range.Load(eula, System.Windows.DataFormats.Rtf);
+                // With no embedded resource, the viewer stays empty instead of throwing.
+                if (eula != null)
+                {
+                    var range = new TextRange(this.license.ContentStart, this.license.ContentEnd);
+                    range.Load(eula, System.Windows.DataFormats.Rtf);
+                }
             }
         }
 
