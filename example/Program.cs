@@ -20,7 +20,7 @@ namespace TelroVel.Photoshop.Example
             }
             catch (Exception ex)
             {
-                ((IErrorBox)wrapper).ShowError(ex.Message);
+                wrapper.ShowError(ex.Message);
                 return;
             }
 
